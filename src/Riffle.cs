@@ -138,22 +138,26 @@ public class Riffle : MonoBehaviour
         if (!gameEnded)
         {
             GUI.DrawTexture(position, crosshairTexture);
+            if (vrFlag) GUI.DrawTexture(position2, crosshairTexture);
         }
-        // Dots draw in the crosshair's rect, and the highest lit dot sets the zoom last.
+        // Dots draw in the crosshair's rects, and the highest lit dot sets the zoom last.
         if (oneGreenDot)
         {
             zoom = defzoom - 20f;
             GUI.DrawTexture(position, oneDotPic);
+            if (vrFlag) GUI.DrawTexture(position2, oneDotPic);
         }
         if (twoGreenDot)
         {
             zoom = defzoom - 21f;
             GUI.DrawTexture(position, twoDotPic);
+            if (vrFlag) GUI.DrawTexture(position2, twoDotPic);
         }
         if (threeGreenDot)
         {
             zoom = defzoom - 22f;
             GUI.DrawTexture(position, threeDotPic);
+            if (vrFlag) GUI.DrawTexture(position2, threeDotPic);
         }
     }
 
