@@ -65,7 +65,6 @@ public class LevelTests : Fresh
         Riffle riffle = Scenes.Level(left, right);
         AudioSource audio = riffle.GetComponent<AudioSource>();
         riffle.timeForScene = 6;
-        riffle.currentLevel = 2;
         riffle.transform.forward = backdrop;
         Run(0.5f);
         Assert.Equal("TIME: 5", riffle.timeText.text);
@@ -83,7 +82,7 @@ public class LevelTests : Fresh
         Run(4.4f);
         Assert.Equal(-1, Application.loadedLevel);
         Run(0.4f);
-        Assert.Equal(4, Application.loadedLevel);
+        Assert.Equal(3, Application.loadedLevel);
     }
 
     [Fact]
