@@ -55,9 +55,9 @@ public class GameSettings : MonoBehaviour
 
     private void showAdevertisement()
     {
-        // The last ad time is stored as "H:M:S" text with no date and rebuilt on today's date. For
-        // example, stored "14:5:30" read at 14:06:45 gives a 75 second gap, which passes the 60
-        // second check.
+        // The last ad time is stored as "H:M:S" text with no date and rebuilt on today's date, or on
+        // yesterday's when that time is still ahead. For example, stored "14:5:30" read at 14:06:45
+        // gives a 75 second gap, which passes the 60 second check.
         string timesinceMonotonic = PlayerPrefs.GetString("timeLastAddPlayed");
         System.DateTime dStart = System.DateTime.Now;
         bool storeTimeRegardless = false;
@@ -71,6 +71,7 @@ public class GameSettings : MonoBehaviour
             int s1 = int.Parse(tokens[2]);
             System.DateTime fromMonotonic = new System.DateTime(System.DateTime.Now.Year, System.DateTime.Now.Month,
                                                                 System.DateTime.Now.Day, h1, m1, s1);
+            if (fromMonotonic > dStart) fromMonotonic = fromMonotonic.AddDays(-1);
             System.TimeSpan diff = dStart - fromMonotonic;
             if (diff >= System.TimeSpan.FromSeconds(60))
             {

@@ -347,8 +347,9 @@ public class Riffle : MonoBehaviour
         }
         Debug.Log("Shot terrorist: " + shotObject.name);
         shotObject.SendMessage("Die");
-        // Clears aim progress, so the next enemy needs the full 3.5 seconds.
+        // Clears aim progress and the zoom, so the next enemy needs the full 3.5 seconds.
         timer = 0;
+        zoom = defzoom;
         beep1Played = false;
         beep2Played = false;
         beep3Played = false;
