@@ -58,21 +58,21 @@ public class GameSettings : MonoBehaviour
         // The last ad time is stored as "H:M:S" text with no date and rebuilt on today's date, or on
         // yesterday's when that time is still ahead. For example, stored "14:5:30" read at 14:06:45
         // gives a 75 second gap, which passes the 60 second check.
-        string timesinceMonotonic = PlayerPrefs.GetString("timeLastAddPlayed");
-        System.DateTime dStart = System.DateTime.Now;
+        string lastAdTimeText = PlayerPrefs.GetString("timeLastAddPlayed");
+        System.DateTime now = System.DateTime.Now;
         bool storeTimeRegardless = false;
         // An empty value means no time is stored yet. No ad is shown, but the current time is
         // saved as the starting point.
-        if (timesinceMonotonic != string.Empty)
+        if (lastAdTimeText != string.Empty)
         {
-            string[] tokens = timesinceMonotonic.Split(new[] { ':' });
+            string[] tokens = lastAdTimeText.Split(new[] { ':' });
             int h1 = int.Parse(tokens[0]);
             int m1 = int.Parse(tokens[1]);
             int s1 = int.Parse(tokens[2]);
-            System.DateTime fromMonotonic = new System.DateTime(System.DateTime.Now.Year, System.DateTime.Now.Month,
-                                                                System.DateTime.Now.Day, h1, m1, s1);
-            if (fromMonotonic > dStart) fromMonotonic = fromMonotonic.AddDays(-1);
-            System.TimeSpan diff = dStart - fromMonotonic;
+            System.DateTime lastAdTime = new System.DateTime(System.DateTime.Now.Year, System.DateTime.Now.Month,
+                                                             System.DateTime.Now.Day, h1, m1, s1);
+            if (lastAdTime > now) lastAdTime = lastAdTime.AddDays(-1);
+            System.TimeSpan diff = now - lastAdTime;
             if (diff >= System.TimeSpan.FromSeconds(60))
             {
                 if (Advertisement.isSupported)
@@ -86,7 +86,7 @@ public class GameSettings : MonoBehaviour
             }
             else
             {
-                Debug.Log("Add skipped - not enough time elapsed from last show): " + diff + "; Last:" + fromMonotonic);
+                Debug.Log("Add skipped - not enough time elapsed from last show): " + diff + "; Last:" + lastAdTime);
             }
         }
         else storeTimeRegardless = true;
@@ -94,7 +94,7 @@ public class GameSettings : MonoBehaviour
         {
             // Fields have no zero padding, so 9:05:07 is stored as "9:5:7"; int.Parse above reads
             // it either way.
-            string s = "" + dStart.Hour + ":" + dStart.Minute + ":" + dStart.Second;
+            string s = "" + now.Hour + ":" + now.Minute + ":" + now.Second;
             PlayerPrefs.SetString("timeLastAddPlayed", s);
         }
     }
