@@ -275,8 +275,8 @@ public class Riffle : MonoBehaviour
             {
                 // This also resets the menu's ad clock, so the menu skips its own ad for the next
                 // minute.
-                System.DateTime dStart = System.DateTime.Now;
-                string s = "" + dStart.Hour + ":" + dStart.Minute + ":" + dStart.Second;
+                System.DateTime now = System.DateTime.Now;
+                string s = "" + now.Hour + ":" + now.Minute + ":" + now.Second;
                 PlayerPrefs.SetString("timeLastAddPlayed", s);
                 Debug.Log("Showing add");
                 Advertisement.Show();
