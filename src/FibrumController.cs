@@ -10,8 +10,8 @@ public static class FibrumController
         // Unity's null check also matches a destroyed sensor, so one gets recreated.
         if (vrs == null)
         {
-            GameObject prefab = GameObject.Instantiate(Resources.Load("FibrumResources/VRSensor", typeof(GameObject))) as GameObject;
-            vrs = prefab.GetComponent<VRSensor>();
+            GameObject sensorObject = GameObject.Instantiate(Resources.Load("FibrumResources/VRSensor", typeof(GameObject))) as GameObject;
+            vrs = sensorObject.GetComponent<VRSensor>();
         }
     }
 }

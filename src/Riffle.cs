@@ -74,8 +74,7 @@ public class Riffle : MonoBehaviour
         // against it.
         enemiesNo = enemies.Count;
         Screen.sleepTimeout = SleepTimeout.NeverSleep;
-        float level = PlayerPrefs.GetFloat("difficulty");
-        RescaleEnemiesAccordingToSelectedLevel(level);
+        RescaleEnemiesAccordingToSelectedLevel(PlayerPrefs.GetFloat("difficulty"));
 
         GetComponent<AudioSource>().loop = false;
         Cursor.visible = false;
